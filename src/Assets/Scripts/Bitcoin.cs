@@ -41,7 +41,7 @@ public class Bitcoin : MonoBehaviour
             rb.useGravity = true;
         }
         cha = GameObject.Find("soldier").GetComponent(typeof(Character)) as Character;
-        script2_ = GameObject.Find("Character").GetComponent(typeof(script2)) as script2;
+        script2_ = GameObject.Find("soldier").GetComponent(typeof(script2)) as script2;
         hatched = false;
         hatch_counter = 0;
         angle.x = 0;
