@@ -112,7 +112,7 @@ namespace UnityEngine
     // The frame loop, for the host: what the Unity player does between frames.
     public static class Engine
     {
-        internal static readonly List<GameObject> objects = new List<GameObject>();
+        public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> toDestroy = new List<Object>();
 
         static IEnumerable<MonoBehaviour> Live() => objects.ToList()
@@ -137,9 +137,8 @@ namespace UnityEngine
             foreach (MonoBehaviour m in g.components.ToList().OfType<MonoBehaviour>().Where(m => m.enabled && !m.destroyed)) Send(m, message, args);
         }
 
-        public static void Frame(float dt)
+        static void StartNew()
         {
-            Time.deltaTime = dt;
             List<MonoBehaviour> fresh;
             while ((fresh = Live().Where(m => !m.started).ToList()).Count > 0)
                 foreach (MonoBehaviour m in fresh)
@@ -147,7 +146,14 @@ namespace UnityEngine
                     m.started = true;
                     Send(m, "Start");
                 }
+        }
+
+        public static void Frame(float dt)
+        {
+            Time.deltaTime = dt;
+            StartNew();
             foreach (MonoBehaviour m in Live().Where(m => m.started)) Send(m, "Update");
+            StartNew(); // what Update made starts before its first physics step
             Physics.Step(dt);
             foreach (MonoBehaviour m in Live().Where(m => m.started)) Send(m, "LateUpdate");
             foreach (MonoBehaviour m in Live().Where(m => m.started)) Send(m, "OnGUI");
