@@ -201,6 +201,8 @@ public static class Scene
         rival.hp = rival.hp_max = 10;
         rival.text1 = Pane(rivalObject, "Pane");
         rival.text2 = Pane(rivalObject, "Pane2");
+        rival.hp_pane = rival.text1;
+        rival.hp_pane2 = rival.text2;
         BoxCollider rivalBox = Add<BoxCollider>(rivalObject);
         rivalBox.center = new Vector3(0, 1, 0);
         rivalBox.size = new Vector3(1, 3, 1);
