@@ -187,6 +187,8 @@ namespace UnityEngine
             Physics.ignored.Clear();
             Physics.contacts.Clear();
             Input.Reset();
+            GUI.skin = new GUISkin();
+            AudioListener.volume = 1f;
         }
     }
 }

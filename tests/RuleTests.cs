@@ -168,4 +168,45 @@ public class RuleTests
         Assert.True(Play.Shown("Satoshi"));
         Assert.Equal("Minotaurs: 0/80\nSpiders:    0/16", Play.Text("MinotaurDisplay"));
     }
+
+    [Theory]
+    [InlineData("FireShot", 1, 5, -6)]
+    [InlineData("FireShot", 5, 20, 1239)]
+    [InlineData("FireShot", 6, 30, 0)]
+    [InlineData("Lightning", 1, 8, 253)]
+    [InlineData("Lightning", 3, 18, -19)]
+    [InlineData("FireBomb", 4, 21, 1662)]
+    [InlineData("FireBomb", 5, 30, 0)]
+    [InlineData("Meteor", 1, 13, -14)]
+    [InlineData("Meteor", 3, 22, 3141)]
+    public void Upgrades_open_at_a_level_for_a_price_until_the_last(string skill, int skillLvl, int lvl, int expected)
+    {
+        new Play().Login().Do($"set {skill} Item skill_lvl {skillLvl}", $"set soldier Character lvl {lvl}");
+        Assert.Equal(expected, Play.Get<Item>(skill).get_upgradable());
+    }
+
+    [Fact]
+    public void Skill_boost_shortens_the_skills_cooldown_but_not_the_guns()
+    {
+        var p = new Play().Login().Do("set soldier script2 skill_boost 3", "set soldier Character lvl 3");
+        Item fireshot = Cha.fireshot_skill, gun = Play.Get<Item>("Gun");
+        fireshot.item_used();
+        gun.item_used();
+        p.Do("wait 0.8");
+        Assert.False(gun.is_ready());
+        p.Do("wait 0.7");
+        Assert.True(fireshot.is_ready());
+        p.Do("set soldier script2 skill_boost 0");
+        fireshot.item_used();
+        p.Do("wait 1.5");
+        Assert.False(fireshot.is_ready());
+    }
+
+    [Fact]
+    public void Apples_are_sold_by_ten()
+    {
+        new Play().Do("click \"Apple Add\"", "click \"Apple Add\"", "click \"Apple Remove\"");
+        Assert.Equal("10", Play.Text("Apple Count"));
+        Assert.Equal("30", Play.Text("Apple Cost"));
+    }
 }
