@@ -187,6 +187,7 @@ public class Game
     static string Format(object v) => v switch
     {
         null => "null",
+        Material m => m.color + ", texture " + Format(m.mainTexture),
         UnityEngine.Object o => o ? o.name : "null",
         string s => "\"" + s.Replace("\n", " | ") + "\"",
         System.Collections.IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + d[k])) + "}",

@@ -66,7 +66,7 @@ namespace UnityEngine
         public static WebCamDevice[] devices = new WebCamDevice[0];
         public string deviceName { get; }
         public bool isPlaying { get; private set; }
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { this.deviceName = deviceName; }
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { this.deviceName = name = deviceName; }
         public void Play() => isPlaying = true;
     }
 

@@ -62,8 +62,8 @@ namespace UnityEngine
 
         public static float GetAxis(string axis) => axis switch
         {
-            "Mouse X" => mouseMove.x,
-            "Mouse Y" => mouseMove.y,
+            "Mouse X" => mouseMove.x * 0.1f, // the input manager's usual sensitivity
+            "Mouse Y" => mouseMove.y * 0.1f,
             "Mouse ScrollWheel" => scroll,
             _ => 0,
         };

@@ -55,6 +55,7 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor, highlightedColor;
+        public override string ToString() => "normal " + normalColor + ", highlighted " + highlightedColor;
     }
 
     public class Button : MonoBehaviour

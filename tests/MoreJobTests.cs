@@ -89,7 +89,7 @@ public class MoreJobTests
         p.Do("scroll -0.4", "wait 0.04");
         Assert.Equal(6, Play.Get<MainCamera>("Main Camera").distance, 3);
         p.Do("click \"Normal View\"", "point 600 300", "mouse 1 down", "wait 0.04", "point 650 300", "wait 0.04");
-        Assert.True(Play.Get<MainCamera>("Main Camera").rotationYAxis > 100);
+        Assert.Equal(5 * 5 * 1.2f, Play.Get<MainCamera>("Main Camera").rotationYAxis % 360, 1);
         p.Do("set MusicSlider Slider value 0.3");
         Assert.Equal(0.3f, AudioListener.volume);
     }
