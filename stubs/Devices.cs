@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         public void SetInteger(string name, int value) => integers[name] = value;
-        public int GetInteger(string name) => integers.TryGetValue(name, out int v) ? v : 0;
     }
 
     public class AudioClip : Object { }
@@ -70,10 +69,7 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
     }
 
-    public class TextMesh : Component
-    {
-        public string text = "";
-    }
+    public class TextMesh : Component { }
 
     public class GUIStyleState
     {

@@ -41,7 +41,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public struct Ray
@@ -54,7 +53,6 @@ namespace UnityEngine
     {
         public Transform transform;
         public Vector3 point;
-        public float distance;
     }
 
     public class Camera : Behaviour
@@ -151,7 +149,7 @@ namespace UnityEngine
                 }
                 if (miss || near >= best) continue;
                 best = near;
-                hit = new RaycastHit { transform = c.transform, point = ray.origin + ray.direction * near, distance = near };
+                hit = new RaycastHit { transform = c.transform, point = ray.origin + ray.direction * near };
             }
             return hit.transform != null;
         }
