@@ -227,7 +227,7 @@ public static class Scene
         box.received_pane = Obj("Received", Vector3.zero, boxObject, typeof(RectTransform));
         GameObject webcam = Obj("Webcam", new Vector3(0, 5, 40));
         Add<MeshRenderer>(webcam);
-        Add<DisplayWebcam>(webcam).cam = cha.camera;
+        Add<DisplayWebcam>(webcam);
         GameObject highlight = Obj("Highlight", Vector3.zero, null, typeof(RectTransform));
         HighlightPanel panel = Add<HighlightPanel>(highlight);
         Add<RawImage>(highlight);
@@ -293,7 +293,6 @@ public static class Scene
         Bitcoin coin = Add<Bitcoin>(g);
         coin.btc = btc;
         coin.gameobject = g;
-        coin.trans = g.transform;
         Body(g, Vector3.zero, new Vector3(1, 1, 1)).enabled = false;
         coin.rb = g.GetComponent<Rigidbody>();
         Add<AudioSource>(g);

@@ -68,7 +68,6 @@ namespace UnityEngine
                     }
                     f.SetValue(to, v);
                 }
-            if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
         }
 
         public static Object[] FindObjectsOfType(Type type)
