@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, A, D, G, J, K, S, W, Space, Return, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { A, D, G, J, K, S, W, Space, Return, UpArrow, LeftArrow, RightArrow }
 
     public static class Time
     {
@@ -41,7 +41,6 @@ namespace UnityEngine
             switch (name.ToLowerInvariant())
             {
                 case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
                 case "left": return KeyCode.LeftArrow;
                 case "right": return KeyCode.RightArrow;
                 case "space": return KeyCode.Space;
@@ -119,7 +118,7 @@ namespace UnityEngine
             .Where(g => !g.destroyed && g.activeInHierarchy)
             .SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>().Where(m => !m.destroyed && m.enabled);
 
-        public static void Send(Object target, string message, params object[] args)
+        internal static void Send(Object target, string message, params object[] args)
         {
             Type[] types = args.Select(a => a.GetType()).ToArray();
             for (Type t = target.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
