@@ -102,7 +102,9 @@ public class Game
                 for (int i = (int)Math.Round(Number(w[1]) / frame); i > 0; i--) Engine.Frame(frame);
                 return true;
             case "click" when w.Count == 2:
-                g.GetComponent<Button>()?.OnPointerClick(new PointerEventData());
+                // A shown child that takes the pointer (a blocker) lies over the button and gets the click.
+                if (!Engine.objects.Any(o => o.transform.parent == g.transform && o.activeInHierarchy && o.GetComponent<RawImage>() is RawImage r && r.raycastTarget))
+                    g.GetComponent<Button>()?.OnPointerClick(new PointerEventData());
                 return true;
             case "hover" when w.Count == 2:
                 g.GetComponent<EventTrigger>()?.OnPointerEnter(new PointerEventData());
@@ -125,6 +127,7 @@ public class Game
                 Set(g, w[2], w[3], w[4]);
                 return true;
             case "show" when w.Count == 1:
+                output.WriteLine("volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + ", buttons' hover text " + GUI.skin.button.onHover.textColor);
                 foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy))
                 {
                     Text t = o.GetComponent<Text>();
@@ -187,7 +190,7 @@ public class Game
     static string Format(object v) => v switch
     {
         null => "null",
-        Material m => m.color + ", texture " + Format(m.mainTexture),
+        Material m => m.color + ", texture " + Format(m.mainTexture) + (m.mainTexture is WebCamTexture { isPlaying: true } ? " (playing)" : ""),
         UnityEngine.Object o => o ? o.name : "null",
         string s => "\"" + s.Replace("\n", " | ") + "\"",
         System.Collections.IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + d[k])) + "}",

@@ -215,12 +215,13 @@ public static class Scene
         Shop("Sheep", "sheep");
         Shop("Apple", "apple");
         Coin("Bitcoin", new Vector3(-10, 1, 20), true);
-        Coin("Coin", new Vector3(10, 1, 20), false);
+        Coin("Coin", new Vector3(25, 1, 200), false);
         GameObject ballObject = Obj("Ball", rivalObject.transform.position);
         BallEnemy ball = Add<BallEnemy>(ballObject);
         ball.start_character = rivalObject;
         ball.character = soldier;
-        Add<Rigidbody>(ballObject);
+        Body(ballObject, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f));
+        ballObject.GetComponent<Rigidbody>().mass = 1000;
         GameObject boxObject = Obj("Box", new Vector3(30, 0.5f, 0));
         Box1 box = Add<Box1>(boxObject);
         box.box = boxObject;
@@ -243,7 +244,7 @@ public static class Scene
         Item item = Add<Item>(button.gameObject);
         item.name = itemName;
         item.text = Label(objectName + " Text", button.gameObject);
-        item.blocker = Hidden(Obj(objectName + " Blocker", Vector3.zero, button.gameObject, typeof(RectTransform)));
+        item.blocker = Hidden(Obj(objectName + " Blocker", Vector3.zero, button.gameObject, typeof(RectTransform), typeof(RawImage)));
         button.onClick.AddListener(() =>
         {
             cha.use_item(item);
@@ -256,7 +257,7 @@ public static class Scene
     {
         Item item = MakeItem(objectName, itemName, parent, cha, null);
         Add<EventTriggerScript>(item.gameObject);
-        item.lvl_blocker = Hidden(Obj(objectName + " LvlBlocker", Vector3.zero, item.gameObject, typeof(RectTransform)));
+        item.lvl_blocker = Hidden(Obj(objectName + " LvlBlocker", Vector3.zero, item.gameObject, typeof(RectTransform), typeof(RawImage)));
         return item;
     }
 

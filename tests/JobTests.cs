@@ -61,7 +61,9 @@ public class JobTests
     [Fact]
     public void Job05_Potions()
     {
-        var p = new Play().Login().Do("set soldier Character hp 5", "set soldier Character hp1 0", "click hp2");
+        var p = new Play().Login();
+        Assert.Equal("3", Play.Text("hp1 Text"));
+        p.Do("set soldier Character hp 5", "set soldier Character hp1 0", "click hp2");
         Assert.Equal(25, Play.Soldier.hp);
         Assert.Equal("2", Play.Text("hp2 Text"));
         p.Do("set soldier Character mp 1", "click mp2");
@@ -94,10 +96,15 @@ public class JobTests
     [Fact]
     public void Job07_Fireshot_costs_mp_cools_down_and_hits_on_arrival()
     {
-        var p = new Play().Login().Do("set soldier script2 testing_phase true", "set soldier Character invincible true", "key j down", "wait 0.1", "key j up", "wait 0.1", "key j down", "wait 0.1", "key j up", "wait 2");
+        var p = new Play().Login().Do("set soldier Character invincible true", "wait 1");
         Penguin minotaur = Play.Get<Penguin>("Minotaur");
         int hp = minotaur.hp, mp = Play.Soldier.mp_max;
-        p.Do("set soldier Transform position " + At(new Vector3(minotaur.transform.position.x, 0, minotaur.transform.position.z - 15)), "set soldier script2 enemy_selected Minotaur", "click FireShot", "click FireShot");
+        p.Do("set soldier Transform position " + At(new Vector3(minotaur.transform.position.x, 0, minotaur.transform.position.z - 15)), "set soldier script2 enemy_selected Minotaur", "click FireShot", "wait 0.1");
+        Assert.Equal(mp, Play.Soldier.mp);
+        Assert.False(Play.Shown("FireShotParticle(Clone)"));
+        p.Do("set soldier script2 testing_phase true", "key j down", "wait 0.1", "key j up", "wait 0.1", "key j down", "wait 0.1", "key j up", "wait 0.1");
+        mp = Play.Soldier.mp_max;
+        p.Do("set soldier Character mp " + mp, "click FireShot", "click FireShot");
         Assert.Equal(mp - 7, Play.Soldier.mp);
         Assert.True(Play.Shown("FireShotParticle(Clone)"));
         p.Do("wait 1.5");

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -115,8 +116,10 @@ public class MoreJobTests
     {
         var p = new Play().Login().Do("wait 0.5");
         Assert.True(Pos("Bitcoin").y > 10);
-        Assert.True(Pos("Coin").z < 20);
-        p.Do("wait 30");
+        Assert.True(Pos("Coin").z < 200);
+        p.Do("wait 28.4");
+        Assert.True(Play.Shown("Coin"));
+        p.Do("wait 1");
         Assert.False(Play.Shown("Coin"));
         Assert.True(Play.Shown("Bitcoin"));
         p.Do("set Bitcoin Transform position 0,-31,0", "wait 0.1");
@@ -128,7 +131,13 @@ public class MoreJobTests
     {
         var p = new Play().Login();
         Assert.True(Play.Get<Rigidbody>("Ball").velocity.z > 0);
-        p.Do("wait 5");
+        var log = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(log);
+        p.Do("wait 4.8");
+        Console.SetError(error);
+        Assert.Contains("hit by soldier", log.ToString());
+        p.Do("wait 0.2");
         Assert.False(Play.Shown("Ball"));
     }
 

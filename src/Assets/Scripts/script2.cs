@@ -49,6 +49,7 @@ public class script2 : MonoBehaviour
                 cha.lightning_skill.update_skill_after_login();
                 cha.firebomb_skill.update_skill_after_login();
                 cha.meteor_skill.update_skill_after_login();
+                update_slots();
             }
             return;
         }
