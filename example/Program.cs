@@ -70,7 +70,7 @@ public class Game
         {
             if (!Command(w)) output.WriteLine("unknown command: " + line.Trim());
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is IndexOutOfRangeException || e is NullReferenceException)
         {
             output.WriteLine("cannot do: " + line.Trim() + " (" + e.Message + ")");
         }
@@ -127,7 +127,7 @@ public class Game
                 Set(g, w[2], w[3], w[4]);
                 return true;
             case "show" when w.Count == 1:
-                output.WriteLine("volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + ", buttons' hover text " + GUI.skin.button.onHover.textColor);
+                output.WriteLine("volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + ", buttons' hover text " + GUI.skin.button.hover.textColor);
                 foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy))
                 {
                     Text t = o.GetComponent<Text>();

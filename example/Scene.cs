@@ -167,7 +167,7 @@ public static class Scene
         // Options.
         Options("Shortcuts", shortcuts, true);
         Options("Inventory", inventory, true);
-        Options("ClickGround", Obj("ClickGroundMarker", Vector3.zero), false);
+        Options("ClickGround", null, false);
         Options("Mobile", null, false);
         Options("First Person", null, false);
         Options("Normal View", null, true);

@@ -67,6 +67,7 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { this.deviceName = name = deviceName; }
         public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
     }
 
     public class TextMesh : Component { }
@@ -78,7 +79,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public GUIStyleState onHover = new GUIStyleState();
+        public GUIStyleState hover = new GUIStyleState();
     }
 
     public class GUISkin

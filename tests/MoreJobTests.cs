@@ -59,6 +59,10 @@ public class MoreJobTests
         Assert.Equal(0.7f, Play.Get<RawImage>("Highlight").color.g);
         p.Do("wait 0.1");
         Assert.Equal(1f, Play.Get<RawImage>("Highlight").color.g);
+        // A colour cannot be typed in: the host says so and goes on.
+        p.Do("set Highlight RawImage color 1,0,0,1", "click Highlight", "wait 0.04");
+        Assert.Contains("cannot do: set Highlight RawImage color", p.output.ToString());
+        Assert.Equal(0.7f, Play.Get<RawImage>("Highlight").color.g);
     }
 
     [Fact]
@@ -79,6 +83,15 @@ public class MoreJobTests
         p.Do("click \"Free Camera\"");
         Assert.Equal(3, Play.Get<MainCamera>("Main Camera").camera_setting);
         Assert.True(Play.Get<MainCamera>("Main Camera").free_camera);
+        // A panel's button that starts unpressed hides its panel.
+        GameObject panel = new GameObject("Panel");
+        Button button = new GameObject("Extra").AddComponent<Button>();
+        Options_Buttons options = button.gameObject.AddComponent<Options_Buttons>();
+        options.button = button;
+        options.UI_Element = panel;
+        p.Do("wait 0.04");
+        Assert.False(panel.activeSelf);
+        Assert.Equal(Color.red, button.colors.normalColor);
     }
 
     [Fact]
@@ -130,13 +143,11 @@ public class MoreJobTests
     public void Job22_The_ball_is_thrown_at_the_soldier_and_gone_after_5_s()
     {
         var p = new Play().Login();
-        Assert.True(Play.Get<Rigidbody>("Ball").velocity.z > 0);
-        var log = new StringWriter();
-        TextWriter error = Console.Error;
-        Console.SetError(log);
+        // At the soldier, turned aside by up to 10 degrees.
+        Vector3 v = Play.Get<Rigidbody>("Ball").velocity;
+        Assert.True(v.z > 0 && Math.Abs(v.x) < 0.18f * v.z);
         p.Do("wait 4.8");
-        Console.SetError(error);
-        Assert.Contains("hit by soldier", log.ToString());
+        Assert.True(Pos("Ball").z > Pos("soldier").z);
         p.Do("wait 0.2");
         Assert.False(Play.Shown("Ball"));
     }
@@ -172,6 +183,6 @@ public class MoreJobTests
     public void Job26_Button_hover_text_turns_cyan()
     {
         new Play();
-        Assert.Equal(Color.cyan, GUI.skin.button.onHover.textColor);
+        Assert.Equal(Color.cyan, GUI.skin.button.hover.textColor);
     }
 }

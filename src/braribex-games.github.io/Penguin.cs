@@ -294,7 +294,6 @@ public class Penguin : MonoBehaviour
         if (col.gameObject.name.Contains("soldier") && script2_.star_counter > 0)
         {            
             Rigidbody rr = GetComponent<Rigidbody>();
-            rr.AddForce(400 * (transform.position - main_char.transform.position));
             if (type == "Tiger")
                 rr.AddForce(800 * (transform.position - new Vector3(main_char.transform.position.x, 0.2f, main_char.transform.position.z)));
             else if (type == "Minotaur")
@@ -904,7 +903,7 @@ public class Penguin : MonoBehaviour
 
         audio_delay += Time.deltaTime;
 
-        if (transform.rotation.x >= 70f && transform.rotation.x <= 100f && transform.position.y <= 2f)
+        if (transform.rotation.eulerAngles.x >= 70f && transform.rotation.eulerAngles.x <= 100f && transform.position.y <= 2f)
             reset_position();
         
     }    

@@ -79,11 +79,11 @@ public class QrShield : MonoBehaviour
 
             if (Physics.Raycast(ray, out hit, 100))
             {
-                if (hit.transform.gameObject == add)
+                if (hit.transform.gameObject == add.gameObject)
                 {
                     Debug.Log("Add");
                 }
-                if (hit.transform.gameObject == substract)
+                if (hit.transform.gameObject == substract.gameObject)
                 {
                     Debug.Log("Remove");
                 }

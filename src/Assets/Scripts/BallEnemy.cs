@@ -31,7 +31,7 @@ public class BallEnemy : MonoBehaviour
         if(Random.Range(-10,5)<0){
             v = Quaternion.Euler(0, Random.Range(-10,10), 0) * v;
         }
-        GetComponent<Rigidbody>().AddForce(strength*(transform.position-character.transform.position));
+        GetComponent<Rigidbody>().AddForce(v);
     }
 
     public float strength = -10000f;

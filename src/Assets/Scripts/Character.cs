@@ -582,7 +582,7 @@ public class Character : MonoBehaviour
                     GetComponent<Animator>().SetInteger("SoldierAnimState", 0);
                 }
             }
-            else if (Vector3.Distance(destination_position, origin) < 0.4)
+            else if (Vector3.Distance(destination_position, transform.position) < 0.4)
             {
                 destination_position = origin;
                 auto_walk = false;
@@ -1104,7 +1104,7 @@ public class Character : MonoBehaviour
             sc3_target = bullets[second_small_index];
         }
 
-        Debug.Log("Small " + small_index + " " + small_distance + "    3. " + second_small_index + "  " + small_distance);
+        Debug.Log("Small " + small_index + " " + small_distance + "    3. " + second_small_index + "  " + second_small_distance);
     }    
 
     public void changeHoldPosition()

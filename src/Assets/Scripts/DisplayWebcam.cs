@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class DisplayWebcam : MonoBehaviour {
 	public Camera cam;
+	WebCamTexture wt;
 
 	void Start () {
 		Debug.Log("DisplayWebcam Initialize");
@@ -18,7 +19,7 @@ public class DisplayWebcam : MonoBehaviour {
 				device = devices [i].name;
 			}
 		}
-		WebCamTexture wt = new WebCamTexture (device, 10000, 10000, 30);
+		wt = new WebCamTexture (device, 10000, 10000, 30);
 		wt.Play();
 
 		GetComponent<Renderer>().material.mainTexture = wt;
@@ -27,5 +28,9 @@ public class DisplayWebcam : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+	}
+
+	void OnDestroy () {
+		wt.Stop ();
 	}
 }

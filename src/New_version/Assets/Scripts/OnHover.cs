@@ -16,6 +16,6 @@ public class OnHover : MonoBehaviour
     }
     void OnGUI()
     {
-        GUI.skin.button.onHover.textColor = Color.cyan;
+        GUI.skin.button.hover.textColor = Color.cyan;
     }
 }

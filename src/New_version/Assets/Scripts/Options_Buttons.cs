@@ -94,7 +94,7 @@ public class Options_Buttons : MonoBehaviour
                 {
                     scri.mobile = false;
                 }
-                else if (clickground)
+                else if (!clickground)
                 {
                     if (stay_there)
                     {
