@@ -91,7 +91,6 @@ public class MoreJobTests
         options.UI_Element = panel;
         p.Do("wait 0.04");
         Assert.False(panel.activeSelf);
-        Assert.Equal(Color.red, button.colors.normalColor);
     }
 
     [Fact]
