@@ -277,14 +277,14 @@ public class Character : MonoBehaviour
 
         if (recovery_timer <= 0)
         {
-            hp += (int)(hp_max / 20);
+            hp += hp_max / 20;
 
             if (hp > hp_max)
             {
                 hp = hp_max;
             }
 
-            mp += (int)(mp_max / 20);
+            mp += mp_max / 20;
 
             if (mp > mp_max)
             {
@@ -303,7 +303,7 @@ public class Character : MonoBehaviour
 
             if (before > after)
             {
-                hp -= (int)(hp_max / 5);
+                hp -= hp_max / 5;
 
                 if (hp <= 1)
                 {
@@ -322,7 +322,7 @@ public class Character : MonoBehaviour
             transform.position = holdPositionValue; 
         }
 
-        float b, c;
+        float step_z, step_x;
         transform.rotation = Quaternion.Euler(new Vector3(0, transform.rotation.eulerAngles.y, 0));
 
         if (Input.GetKeyDown("w") || Input.GetKeyDown(KeyCode.UpArrow))
@@ -497,11 +497,11 @@ public class Character : MonoBehaviour
             }
         }
 
-        b = speed_ * Mathf.Cos(3.1415927f * (float)(transform.rotation.eulerAngles.y) / 180f) * Time.deltaTime * 30f;
-        c = speed_ * Mathf.Sin(3.1415927f * (float)(transform.rotation.eulerAngles.y) / 180f) * Time.deltaTime * 30f;
+        step_z = speed_ * Mathf.Cos(Mathf.PI * transform.rotation.eulerAngles.y / 180f) * Time.deltaTime * 30f;
+        step_x = speed_ * Mathf.Sin(Mathf.PI * transform.rotation.eulerAngles.y / 180f) * Time.deltaTime * 30f;
         last_position = transform.position; // remember the current location before moving
 
-        transform.position += new Vector3(c, 0, b);
+        transform.position += new Vector3(step_x, 0, step_z);
 
         if(transform.position.y < -30){
             if (dead)
@@ -531,13 +531,13 @@ public class Character : MonoBehaviour
 
             if (fireshot_particle[i])
             {
-                float b2, c2;
+                float particle_z, particle_x;
 
                 fireshot_particle[i].transform.LookAt(fireshot_skill.target.transform.position);
-                b2 = (float)(0.8 * Mathf.Cos(3.1415927f * (float)(fireshot_particle[i].transform.rotation.eulerAngles.y) / 180f) * Time.deltaTime * 30d);
-                c2 = (float)(0.8 * Mathf.Sin(3.1415927f * (float)(fireshot_particle[i].transform.rotation.eulerAngles.y) / 180f) * Time.deltaTime * 30d);
+                particle_z = (float)(0.8 * Mathf.Cos(Mathf.PI * fireshot_particle[i].transform.rotation.eulerAngles.y / 180f) * Time.deltaTime * 30d);
+                particle_x = (float)(0.8 * Mathf.Sin(Mathf.PI * fireshot_particle[i].transform.rotation.eulerAngles.y / 180f) * Time.deltaTime * 30d);
 
-                fireshot_particle[i].transform.position += new Vector3(c2, 0, b2);
+                fireshot_particle[i].transform.position += new Vector3(particle_x, 0, particle_z);
 
                 // check if reached the target 
                 if (Vector3.Distance(fireshot_particle[i].transform.position, fireshot_skill.target.transform.position) < 3)
@@ -658,8 +658,7 @@ public class Character : MonoBehaviour
         update_hp_mp_exp();
 
         if (GameObject.Find("RayCastObject")) {
-            GameObject gg = GameObject.Find("RayCastObject");
-            gg.SetActive(false);
+            GameObject.Find("RayCastObject").SetActive(false);
         }
 
         if (scri.beethoven)
@@ -1037,18 +1036,18 @@ public class Character : MonoBehaviour
 
     void search_second_target()
     {
-        Penguin[] bullets = (Penguin[])FindObjectsOfType(typeof(Penguin));
+        Penguin[] monsters = (Penguin[])FindObjectsOfType(typeof(Penguin));
         int small_index = -1;
         float small_distance = 1000000;
 
-        for (int i = 0; i < bullets.Length; i++)
+        for (int i = 0; i < monsters.Length; i++)
         {
-            if (bullets[i].hp <= 0 || bullets[i].dummy || bullets[i].transform.position.y > 1.5f || bullets[i] == sc1_target)
+            if (monsters[i].hp <= 0 || monsters[i].dummy || monsters[i].transform.position.y > 1.5f || monsters[i] == sc1_target)
             {
                 continue;
             }
 
-            float target_distance = Vector3.Distance(bullets[i].transform.position, sc1_target.transform.position);
+            float target_distance = Vector3.Distance(monsters[i].transform.position, sc1_target.transform.position);
 
             if (target_distance < 10)
             {
@@ -1063,9 +1062,9 @@ public class Character : MonoBehaviour
         if (small_index >= 0)
         {
             lightning_bolt2.StartObject = sc1_target.gameObject;
-            lightning_bolt2.EndObject = bullets[small_index].gameObject;
+            lightning_bolt2.EndObject = monsters[small_index].gameObject;
             lightning_bolt2.gameObject.SetActive(true);
-            sc2_target = bullets[small_index];
+            sc2_target = monsters[small_index];
         }
         else
         {
@@ -1076,15 +1075,15 @@ public class Character : MonoBehaviour
         float second_small_distance = 1000000;
         int second_small_index = -1;
 
-        for (int i = 0; i < bullets.Length; i++)
+        for (int i = 0; i < monsters.Length; i++)
         {
-            if (bullets[i].hp <= 0 || bullets[i].dummy || bullets[i].transform.position.y > 1.5f || bullets[i] == sc1_target || bullets[i] == sc2_target)
+            if (monsters[i].hp <= 0 || monsters[i].dummy || monsters[i].transform.position.y > 1.5f || monsters[i] == sc1_target || monsters[i] == sc2_target)
             {
                 continue;
             }
 
 
-            float target_distance = Vector3.Distance(bullets[i].transform.position, bullets[small_index].transform.position);
+            float target_distance = Vector3.Distance(monsters[i].transform.position, monsters[small_index].transform.position);
 
             if (target_distance < 10)
             {
@@ -1098,10 +1097,10 @@ public class Character : MonoBehaviour
 
         if (second_small_index >= 0)
         {
-            lightning_bolt3.StartObject = bullets[small_index].gameObject;
-            lightning_bolt3.EndObject = bullets[second_small_index].gameObject;
+            lightning_bolt3.StartObject = monsters[small_index].gameObject;
+            lightning_bolt3.EndObject = monsters[second_small_index].gameObject;
             lightning_bolt3.gameObject.SetActive(true);
-            sc3_target = bullets[second_small_index];
+            sc3_target = monsters[second_small_index];
         }
 
         Debug.Log("Small " + small_index + " " + small_distance + "    3. " + second_small_index + "  " + second_small_distance);
@@ -1159,18 +1158,18 @@ public class Character : MonoBehaviour
     public void attackClosestTarget() {
         sc1_target = null; // find new monster if possible
 
-        Penguin[] bullets = (Penguin[])FindObjectsOfType(typeof(Penguin));
-        Debug.Log("Search Enemy, found " + bullets.Length);
+        Penguin[] monsters = (Penguin[])FindObjectsOfType(typeof(Penguin));
+        Debug.Log("Search Enemy, found " + monsters.Length);
         int counter = 0;
 
-        for (int i = 0; i < bullets.Length; i++)
+        for (int i = 0; i < monsters.Length; i++)
         {
-            if (bullets[i].hp == 0 || bullets[i].dummy || !bullets[i].free || bullets[i].transform.position.y > 1.5f)
+            if (monsters[i].hp == 0 || monsters[i].dummy || !monsters[i].free || monsters[i].transform.position.y > 1.5f)
             {
                 continue;
             }
 
-            if (Vector3.Distance(bullets[i].transform.position, (transform.position)) < 70)
+            if (Vector3.Distance(monsters[i].transform.position, transform.position) < 70)
             {
                 if (counter < 10)
                 {
@@ -1183,7 +1182,7 @@ public class Character : MonoBehaviour
         if (counter > 0)
         {
             int num = UnityEngine.Random.Range(0, counter);
-            sc1_target = scri.enemy_selected = bullets[index_array[num]];
+            sc1_target = scri.enemy_selected = monsters[index_array[num]];
             double_click = true;
             scri.update_enemy_hp();
             scri.enemy_field.SetActive(true);
