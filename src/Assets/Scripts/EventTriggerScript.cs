@@ -13,7 +13,6 @@ public class EventTriggerScript : EventTrigger {
 		tooltippanel = (GameObject.Find ("soldier").GetComponent(typeof(script2)) as script2).tooltippanel;
 		tooltip = tooltippanel.transform.GetChild(0).GetComponent<Text> ();
 		cha = GameObject.Find ("soldier").GetComponent(typeof(Character)) as Character;
-		parent = parent;
 		parent_name = name;
 	}
 	public override void OnPointerEnter(PointerEventData data)

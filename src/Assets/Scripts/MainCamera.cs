@@ -74,8 +74,7 @@ public class MainCamera : MonoBehaviour {
 
 					rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
 
-					Quaternion toRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-					rotation = toRotation;
+					rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
 
 					distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
 					Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
@@ -101,8 +100,8 @@ public class MainCamera : MonoBehaviour {
 		distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
 		transform.position = target.transform.position;
 		transform.rotation = Quaternion.Euler(0,rotationYAxis,0);
-		float dx = (float) (distance * Mathf.Cos((Mathf.PI * target.transform.rotation.eulerAngles.y)/180));
-		float dy = (float) (distance * Mathf.Sin((Mathf.PI * target.transform.rotation.eulerAngles.y)/180));
+		float dx = distance * Mathf.Cos((Mathf.PI * target.transform.rotation.eulerAngles.y)/180);
+		float dy = distance * Mathf.Sin((Mathf.PI * target.transform.rotation.eulerAngles.y)/180);
 		transform.position = transform.position - new Vector3 (dy, -2.5f, dx);
 		transform.LookAt (target.position + new Vector3(0,2.5f,0));
 
@@ -134,9 +133,7 @@ public class MainCamera : MonoBehaviour {
 
 				rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
 
-				Quaternion toRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-				Quaternion rotation = toRotation;
-				this.rotation = toRotation;
+				rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
 				distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
 				Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
 				Vector3 position = rotation * negDistance + target.position;

@@ -151,8 +151,8 @@ public class MyTiger : MonoBehaviour
                         {
                             Debug.Log("Attack");
                             attack_counter = 0;
-                            bool check = target.damage(cha.attack, 0.99f);
-                            if (check)
+                            bool killed = target.damage(cha.attack, 0.99f);
+                            if (killed)
                             {
                                 search_enemy();
                             }
@@ -183,8 +183,8 @@ public class MyTiger : MonoBehaviour
                     {
                         Debug.Log("Attack");
                         attack_counter = 0;
-                        bool check = target.damage(cha.attack, 0.99f);
-                        if (check)
+                        bool killed = target.damage(cha.attack, 0.99f);
+                        if (killed)
                         {
                             search_enemy();
                         }

@@ -496,15 +496,15 @@ public class Penguin : MonoBehaviour
                 destination = new Vector3(0, 0, 0);
                 got_shot[0] = 5f;
             }
-            bool a = false;
-            bool b = false;
+            bool chase_soldier = false;
+            bool chase_tiger = false;
             if (!cha.MonsterNonAggressive || got_shot[0] > 0)
             {
                 
 
                 if (distance < range && aggressive || got_shot[0] > 0)
                 {
-                    a = true;
+                    chase_soldier = true;
                     target = main_char.transform;
                     destination = new Vector3(0, 0, 0);
                 }
@@ -514,12 +514,12 @@ public class Penguin : MonoBehaviour
                 
                 if (distance2 < range && mytiger.free && aggressive || got_shot[1] > 0)
                 {
-                    b = true;
+                    chase_tiger = true;
                     target = mytiger.transform;
                     destination = new Vector3(0, 0, 0);
                 }
             }
-            if (a && b)
+            if (chase_soldier && chase_tiger)
             {
                 if (distance < distance2)
                 {

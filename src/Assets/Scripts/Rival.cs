@@ -60,8 +60,8 @@ public class Rival : Penguin {
 
 	void shoot()
 	{
-		((GameObject.Find ("Bullet").GetComponent (typeof(Bullet)) as Bullet)).which_one = 1;
-		((GameObject.Find ("Bullet").GetComponent (typeof(Bullet)) as Bullet)).rival = this.gameObject;
+		(GameObject.Find ("Bullet").GetComponent (typeof(Bullet)) as Bullet).which_one = 1;
+		(GameObject.Find ("Bullet").GetComponent (typeof(Bullet)) as Bullet).rival = this.gameObject;
 		Instantiate (dummy_bullet);
 	}
 
