@@ -43,8 +43,8 @@ public class Bullet : MonoBehaviour
             }
             transform.position+= new Vector3(x,0,z);
 
-            Apple[] Apples = (Apple[])UnityEngine.Object.FindObjectsOfType(typeof(Apple));
-            foreach(Apple app in Apples)
+            Apple[] apples = (Apple[])UnityEngine.Object.FindObjectsOfType(typeof(Apple));
+            foreach(Apple app in apples)
             {
                 Physics.IgnoreCollision(app.GetComponent<Collider>(),GetComponent<Collider>());
 

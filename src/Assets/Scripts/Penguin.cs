@@ -293,15 +293,15 @@ public class Penguin : MonoBehaviour
         }
         if (col.gameObject.name.Contains("soldier") && script2_.star_counter > 0)
         {            
-            Rigidbody rr = GetComponent<Rigidbody>();
+            Rigidbody body = GetComponent<Rigidbody>();
             if (type == "Tiger")
-                rr.AddForce(800 * (transform.position - new Vector3(main_char.transform.position.x, 0.2f, main_char.transform.position.z)));
+                body.AddForce(800 * (transform.position - new Vector3(main_char.transform.position.x, 0.2f, main_char.transform.position.z)));
             else if (type == "Minotaur")
-                rr.AddForce(6000 * (transform.position - main_char.transform.position));
+                body.AddForce(6000 * (transform.position - main_char.transform.position));
             else if (type == "Spider")
-                rr.AddForce(2000 * (transform.position - new Vector3(main_char.transform.position.x, 0.2f, main_char.transform.position.z)));
+                body.AddForce(2000 * (transform.position - new Vector3(main_char.transform.position.x, 0.2f, main_char.transform.position.z)));
             else
-                rr.AddForce(400 * (transform.position - main_char.transform.position));
+                body.AddForce(400 * (transform.position - main_char.transform.position));
             star_used = 0.2f;
             damage(cha.attack, 8f);
 
